@@ -67,7 +67,8 @@ namespace TelteRo.Fusion.Node.LogDispatcher
 
         /// <summary>
         /// Each call polls the attached log-client consumers until at least MaxCounter polls are
-        /// done, then forwards every message it receives to all producers.
+        /// done, or finds none, then forwards every message it receives to all producers, and
+        /// after them every message posted through PostLogMessage.
         /// </summary>
         protected override bool OnRunningNode()
         {
@@ -133,8 +134,6 @@ namespace TelteRo.Fusion.Node.LogDispatcher
                 foreach (IConnectorBase[] connectorCollection in
                     listConnectorCollections)
                 {
-                    // If no consumer connectors exist, Counter never grows and the while loop
-                    // spins without end, since nothing inside it sets isDone.
                     for(int n = 0 ; n < connectorCollection.Length ; n++)
                     {
                         // Check the Current requested StateStatus
@@ -183,6 +182,12 @@ namespace TelteRo.Fusion.Node.LogDispatcher
                         Thread.Sleep(0);
                     } // for();
                 } // foreach();
+
+                // A pass that finds no consumer connector ends as one that reached MaxCounter
+                if (Counter == 0)
+                {
+                    isDone = true;
+                }
             } // while(false == isDone);
 
 
@@ -190,9 +195,13 @@ namespace TelteRo.Fusion.Node.LogDispatcher
             // Check the memory queue
             lock (m_memoryQueue.SyncRoot)
             {
-                // The queue is only counted here and nothing is dequeued, so messages posted
-                // through PostLogMessage are never dispatched or removed.
+                // Dispatch every message posted through PostLogMessage
                 int count = m_memoryQueue.Count;
+                for (int n = 0; n < count; n++)
+                {
+                    ProcessMessage((cIConnectorLogClientConsumerExternal_OutputLogMessage_Request)
+                        m_memoryQueue.Dequeue());
+                }
             }
 
 

@@ -138,6 +138,20 @@ namespace TelteRo.Fusion.Node.LogDispatcher.Tests
             Assert.Contains("Exception: Exception: ", m_output.ToString());
         }
 
+        [Fact]
+        public void PostedMessagesGoOutWithTheNextPassWithoutAnyConsumer()
+        {
+            cLogClientConnector file = Attach("LogClientFile.Producer");
+            cLogClientConnector smtp = Attach("LogClientSmtp.Producer");
+            ((ILogMemoryQueue)m_node).PostLogMessage(new cRequest(eLogLevel.Info, "a"));
+            ((ILogMemoryQueue)m_node).PostLogMessage(new cRequest(eLogLevel.Info, "b"));
+
+            Assert.False(m_node.RunningNode());
+            Assert.False(m_node.RunningNode());
+            Assert.Equal(new[] { "a", "b" }, Texts(file));
+            Assert.Equal(new[] { "a", "b" }, Texts(smtp));
+        }
+
         // A connector whose far end is not a log-client consumer
         class cOtherConnector : IConnectorBase
         {
