@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using TelteRo.Fusion.Interface.Base;
 using TelteRo.Fusion.Interface.ConnectorGroup1;
+using TelteRo.Nodes.Managers1;
 using cRequest =
     TelteRo.Fusion.Interface.ConnectorGroup1.cIConnectorLogClientConsumerExternal_OutputLogMessage_Request;
 
@@ -28,6 +29,16 @@ namespace TelteRo.Fusion.Connector.LogClient
         public cLogClientConnector(string connectorType)
         {
             m_sConnectorType = connectorType;
+        }
+
+        /// <summary>
+        /// The host's side: a new log client attached to the node as that connector type.
+        /// </summary>
+        public static cLogClientConnector Attach(cNodeItem nodeItem, string connectorType)
+        {
+            cLogClientConnector connector = new cLogClientConnector(connectorType);
+            nodeItem.AttachConnector(connectorType, connector);
+            return connector;
         }
 
         public object GetRemoteConnector()

@@ -35,13 +35,12 @@ namespace TelteRo.Fusion.Node.LogDispatcher.Tests
 
         cLogClientConnector Attach(string connectorType, params string[] waiting)
         {
-            cLogClientConnector connector =
-                new cLogClientConnector("TelteRo.Fusion.Connector." + connectorType);
+            cLogClientConnector connector = cLogClientConnector.Attach(
+                m_node.GetNodeItem(), "TelteRo.Fusion.Connector." + connectorType);
             foreach (string text in waiting)
             {
                 connector.m_queueWaiting.Enqueue(new cRequest(eLogLevel.Info, text));
             }
-            m_node.GetNodeItem().AttachConnector(connector.m_sConnectorType, connector);
             return connector;
         }
 
