@@ -260,14 +260,21 @@ namespace TelteRo.Fusion.Node.LogDispatcher
                     {
 
                         // Each producer's remote connector is cast to the consumer interface. A
-                        // failing cast or a failing send jumps to the catch, so the producers
-                        // after it miss this message.
-                        IConnectorLogClientConsumerExternal connector =
-                            ((IConnectorLogClientConsumerExternal)
-                          connectorBase.GetRemoteConnector());
+                        // failing cast or a failing send is logged, and the producers after it
+                        // still get this message.
+                        try
+                        {
+                            IConnectorLogClientConsumerExternal connector =
+                                ((IConnectorLogClientConsumerExternal)
+                              connectorBase.GetRemoteConnector());
 
-                        // send the message
-                        connector.OutputLogMessage(message);
+                            // send the message
+                            connector.OutputLogMessage(message);
+                        }
+                        catch (Exception eEx)
+                        {
+                            OutputLogMessage(eLogLevel.Exception, "Exception", eEx);
+                        }
 
                     } // foreach();
 
