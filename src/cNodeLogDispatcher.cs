@@ -72,11 +72,6 @@ namespace TelteRo.Fusion.Node.LogDispatcher
         /// </summary>
         protected override bool OnRunningNode()
         {
-            bool bNeedToExit;
-
-           
-            DateTime timeStart = DateTime.UtcNow;
-
             // Get Current StateStatus
             cStateStatus oStateStatus;
 
@@ -142,8 +137,7 @@ namespace TelteRo.Fusion.Node.LogDispatcher
                         // false without calling the base OnRunningNode.
                         if (oStateStatus.m_eStateStatus != eStateStatus.Running)
                         {
-                            bNeedToExit = false;
-                            return bNeedToExit;
+                            return false;
                         }
 
 
