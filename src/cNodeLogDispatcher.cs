@@ -151,7 +151,7 @@ namespace TelteRo.Fusion.Node.LogDispatcher
                         cIConnectorLogClientConsumerExternal_OutputLogMessage_Request request =
                              ((IConnectorLogClientProducerExternal)
                              connectorCollection[n].GetRemoteConnector()).
-                             ReceiveLogMessage(TimeSpan.FromSeconds(0));
+                             ReceiveLogMessage(TimeSpan.Zero);
 
                         // Dispatch the Message
                         if (request != null)
