@@ -200,7 +200,7 @@ namespace TelteRo.Fusion.Node.LogDispatcher
 
 
                 
-            // Call base onRunnigNode()
+            // Call base OnRunningNode()
             return base.OnRunningNode();
         }
 
